@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace SFramework
+{
+    public class SResourceManagerE
+    {
+        public static string TestCall(string value)
+        {
+            Debug.Log("Hello lua~~~~~" + value);
+            return "value from CS";
+        }
+        public static Object LoadResource(string resourcePath)
+        {
+            Object result = null;
+            resourcePath = resourcePath.ToLower();
+            string fileFullPath = "";
+
+            fileFullPath = "Assets/StreamingAssets/" + resourcePath;
+            result = UnityEditor.AssetDatabase.LoadAssetAtPath(fileFullPath, typeof(UnityEngine.Object));
+            return result;
+        }
+    }
+}
