@@ -85,6 +85,8 @@ namespace LanriBex
 
                 webRequest.BeginGetRequestStream(handle =>
                     {
+                        try
+                        {
                         using (var stream = webRequest.EndGetRequestStream(handle))
                         {
                             using (var writer = new StreamWriter(stream))
@@ -95,21 +97,38 @@ namespace LanriBex
 
                         webRequest.BeginGetResponse(hdlResponse =>
                         {
+                            try
+                            {
                             using (var reader = new StreamReader(webRequest.EndGetResponse(hdlResponse).GetResponseStream()))
                             {
                                 var jsonResponse = reader.ReadToEnd();
                                 var response = JsonUtility.FromJson<Response>(jsonResponse);
                                 OnUpload?.Invoke();
                             }
+                            }
+                            catch (Exception e)
+                            {
+                                UploadFailed(e);
+                            }
                         }, webRequest);
+                        }
+                        catch (Exception e)
+                        {
+                            UploadFailed(e);
+                        }
                     },
                     webRequest);
             }
             catch (Exception e)
             {
-                UnityEngine.Debug.LogError("Upload Error Failed\n" + e.Message);
-                OnUploadFailed?.Invoke(e);
+                UploadFailed(e);
             }
+        }
+
+        private void UploadFailed(Exception e)
+        {
+            UnityEngine.Debug.LogError("Upload Error Failed\n" + e.Message);
+            OnUploadFailed?.Invoke(e);
         }
 
         [Serializable]
