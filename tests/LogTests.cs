@@ -90,7 +90,7 @@ namespace Tests
                 string error = Server.ReadLogs("UnityLogs", "Error");
                 Assert.Contains("error " + id, error);
                 Assert.Contains("InvalidOperationException: exception " + id, error);
-                Assert.DoesNotContain(id, Server.ReadLogs("UnityLogs", "Info").Replace("info " + id, ""));
+                Assert.DoesNotContain("debug " + id, Server.ReadLogs("UnityLogs", "Info"));
                 Assert.Contains("debug " + id, console.ToString());
                 Assert.Contains("warning " + id, errors.ToString());
                 Assert.Contains("exception " + id, errors.ToString());

@@ -149,7 +149,7 @@ namespace UnityEngine
     {
         private readonly List<Transform> children = new List<Transform>();
 
-        public Transform parent { get; private set; }
+        private Transform parent;
 
         public void SetParent(Transform newParent)
         {
