@@ -23,7 +23,6 @@ namespace Tests
             Url = "http://127.0.0.1:" + FreePort() + "/aiip-debug/api/logcollection/log/upload";
             Instance = new LogCollectionServer(Url);
             Instance.Start();
-            Options.Instance.UploadErrorUrl = Url;
         }
 
         public static int FreePort()
@@ -64,6 +63,8 @@ namespace Tests
         [Fact]
         public void EachLevelGoesToItsFileAndTheUnityConsole()
         {
+            TextWriter stdout = Console.Out;
+            TextWriter stderr = Console.Error;
             var console = new StringWriter();
             var errors = new StringWriter();
             Console.SetOut(console);
@@ -97,8 +98,8 @@ namespace Tests
             }
             finally
             {
-                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-                Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+                Console.SetOut(stdout);
+                Console.SetError(stderr);
             }
         }
 
@@ -107,6 +108,7 @@ namespace Tests
         {
             string path = Path.GetTempFileName();
             Log.ILog = new FileLogger(path);
+            TextWriter stdout = Console.Out;
             var console = new StringWriter();
             Console.SetOut(console);
             try
@@ -139,7 +141,7 @@ namespace Tests
             {
                 Options.Instance.LogLevel = 1;
                 Log.Verbose = true;
-                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+                Console.SetOut(stdout);
             }
         }
 

@@ -34,11 +34,6 @@ namespace LogServer
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         private void Serve()
         {
             while (listener.IsListening)

@@ -318,10 +318,7 @@ namespace UnityEngine
             foreach (string dependency in direct.Where(d => !all.Contains(d)))
             {
                 Collect(dependency, all);
-                if (!all.Contains(dependency))
-                {
-                    all.Add(dependency);
-                }
+                all.Add(dependency);
             }
         }
     }
