@@ -8,6 +8,7 @@ namespace SFramework
 		public enum EVENT
 		{
 			BEGIN,
+			UPDATE_PROGRESS,
 			END
 		}
 		private static Dictionary<SEventManager.EVENT, SEventManager.EventCallbackDelegate> m_mapSceneEventList;
