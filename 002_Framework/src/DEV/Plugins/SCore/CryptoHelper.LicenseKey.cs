@@ -488,7 +488,7 @@ namespace EncryptedFileStore
 				return true;
 			}
 
-			private static byte[] signaturePrefix;
+			private static byte[] signaturePrefix = new byte[] { 48, 32, 48, 12, 6, 8, 42, 134, 72, 134, 247, 13, 2, 0, 5, 0, 4, 16 };
 
 			private int keySizeBytes;
 
