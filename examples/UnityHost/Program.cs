@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -53,8 +54,9 @@ namespace UnityHost
             int remoteVersion = (local == null ? 0 : local.version) + 1;
             tips.ShowTips("Update", "Version " + remoteVersion + " is out. Update now?", () =>
             {
-                SResourceManagerR.SaveAssetBundle("prefabs/hero.s", Encoding.UTF8.GetBytes("Hero\n"));
-                SResourceManagerR.SaveRemoteVersion(new SVersionInfoR { version = remoteVersion, fileCount = 1, fileInfo = new System.Collections.Generic.List<SFileInfoR> { new SFileInfoR { fileName = "prefabs/hero.s", hashInfo = "", fileSize = 5 } } });
+                byte[] bundle = Encoding.UTF8.GetBytes("Hero\n");
+                SResourceManagerR.SaveAssetBundle("prefabs/hero.s", bundle);
+                SResourceManagerR.SaveRemoteVersion(new SVersionInfoR { version = remoteVersion, fileCount = 1, fileInfo = new List<SFileInfoR> { new SFileInfoR { fileName = "prefabs/hero.s", hashInfo = "", fileSize = bundle.Length } } });
                 SEventManager.FireEvent(SEventManager.EVENT.UPDATE_PROGRESS, 1f, "Updated to version " + remoteVersion);
             }, () => Print("Update", "skipped"));
             Print("Tips panel", (panelTips.activeSelf ? "shown: " : "hidden: ") + tipsTitle.text + " / " + tipsInfo.text);
