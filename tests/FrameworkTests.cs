@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -18,13 +19,13 @@ namespace Tests
             return digest[3].ToString("X2") + digest[11].ToString("X2");
         }
 
-        /// <summary>What the helper's AES made with that key, decrypted.</summary>
-        private static string Open(byte[] data, byte[] key)
+        /// <summary>What the helper's AES made with that key, decrypted (UTF-8 text unless another encoding is given).</summary>
+        private static string Open(byte[] data, byte[] key, Encoding encoding = null)
         {
             using (Aes aes = CryptoHelper.CreateCipher(key))
             using (ICryptoTransform decryptor = aes.CreateDecryptor())
             {
-                return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
+                return (encoding ?? Encoding.UTF8).GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
             }
         }
 
@@ -125,7 +126,7 @@ namespace Tests
                 RSAParameters carried = cipher.ExportParameters(true);
                 Assert.Equal(expected.Modulus, carried.Modulus);
                 Assert.Equal(expected.Exponent, carried.Exponent);
-                Assert.Equal(System.Linq.Enumerable.SkipWhile(expected.D, b => b == 0), carried.D);
+                Assert.Equal(expected.D.SkipWhile(b => b == 0), carried.D);
 
                 byte[] data = new byte[128];
                 new Random(1).NextBytes(data);
@@ -145,23 +146,13 @@ namespace Tests
                 Assert.False(cipher.VerifySignature(new byte[16], new byte[10]));
 
                 Assert.Equal("Data length must equal key size", Assert.Throws<ArgumentException>(() => cipher.EncryptValue(new byte[10])).Message);
-                Assert.Equal("Value is out of range", Assert.Throws<ArgumentException>(() => cipher.DecryptValue(Enumerable(128, 0xFF))).Message);
+                Assert.Equal("Value is out of range", Assert.Throws<ArgumentException>(() => cipher.DecryptValue(Enumerable.Repeat((byte)0xFF, 128).ToArray())).Message);
                 Assert.Equal("Missing key", Assert.Throws<ArgumentException>(() => new CryptoHelper.RsaCipher(1024).EncryptValue(new byte[128])).Message);
                 var publicOnly = new CryptoHelper.RsaCipher();
                 publicOnly.ImportParameters(rsa.ExportParameters(false));
                 Assert.Equal("Missing private key", Assert.Throws<ArgumentException>(() => publicOnly.DecryptValue(new byte[128])).Message);
                 Assert.True(publicOnly.VerifyData(message, rsa.SignData(message, "MD5")));
             }
-        }
-
-        private static byte[] Enumerable(int count, byte value)
-        {
-            byte[] bytes = new byte[count];
-            for (int i = 0; i < count; i++)
-            {
-                bytes[i] = value;
-            }
-            return bytes;
         }
 
         [Fact]
@@ -208,12 +199,7 @@ namespace Tests
             Assert.Equal(File.ReadAllText(Path.Combine(folder, "plain.lic")), Open(File.ReadAllBytes(Path.Combine(folder, "encrypted.lic")), keyring));
 
             CryptoHelper.WriteProtectedBlobToFile(Path.Combine(folder, "blob.bin"));
-            byte[] blob = File.ReadAllBytes(Path.Combine(folder, "blob.bin"));
-            using (Aes aes = CryptoHelper.CreateCipher(keyring))
-            using (ICryptoTransform decryptor = aes.CreateDecryptor())
-            {
-                Assert.Equal(CryptoHelper.BuildLicenseText(), Encoding.Unicode.GetString(decryptor.TransformFinalBlock(blob, 0, blob.Length)));
-            }
+            Assert.Equal(CryptoHelper.BuildLicenseText(), Open(File.ReadAllBytes(Path.Combine(folder, "blob.bin")), keyring, Encoding.Unicode));
             Assert.StartsWith("[License]", CryptoHelper.BuildLicenseText());
         }
     }
