@@ -159,22 +159,29 @@ namespace Tests
         }
 
         [Fact]
-        public void BuildPlatformFromEditorTargetOrPlayer()
+        public void BuildPlatformFromEditorTargetOrPlayerRuntimeAndEditorSide()
         {
             Application.isPlaying = false;
             try
             {
                 EditorUserBuildSettings.activeBuildTarget = BuildTarget.Android;
                 Assert.Equal("Android", SPlatformInfoR.BuildPlatformName);
+                Assert.Equal("Android", SPlatformInfoE.GetBuildPlatformName());
+                EditorUserBuildSettings.activeBuildTarget = BuildTarget.iOS;
+                Assert.Equal("iOS", SPlatformInfoE.BuildPlatformName);
                 EditorUserBuildSettings.activeBuildTarget = BuildTarget.StandaloneOSX;
                 Assert.Equal("MacOS", SPlatformInfoR.GetBuildPlatformName());
                 EditorUserBuildSettings.activeBuildTarget = BuildTarget.StandaloneLinux64;
                 Assert.Equal("Windows", SPlatformInfoR.GetBuildPlatformName());
+                Assert.Equal("pc", SPlatformInfoE.GetBuildPlatformName());
 
                 Application.platform = RuntimePlatform.IPhonePlayer;
                 Assert.Equal("iOS", SPlatformInfoR.BuildPlatformName);
+                Assert.Equal("iOS", SPlatformInfoE.BuildPlatformName);
                 Application.platform = RuntimePlatform.OSXPlayer;
                 Assert.Equal("MacOS", SPlatformInfoR.GetBuildPlatformName());
+                Application.platform = RuntimePlatform.Android;
+                Assert.Equal("Android", SPlatformInfoE.GetBuildPlatformName());
             }
             finally
             {

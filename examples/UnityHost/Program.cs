@@ -74,6 +74,26 @@ namespace UnityHost
             UnityEngine.Object asset = SResourceManagerR.LoadResource("Prefabs/Hero");
             Print("Loaded resource", asset == null ? "none" : asset.name);
 
+            // The editor side, as the editor (this host) calls it.
+            Print("Editor TestCall", SResourceManagerE.TestCall("UnityHost"));
+            UnityEngine.Object editorAsset = SResourceManagerE.LoadResource("Prefabs/Hero.s");
+            Print("Editor resource", editorAsset == null ? "none" : editorAsset.name);
+            Print("Editor platform", SPlatformInfoE.BuildPlatformName);
+            var editorVersion = new SVersionInfoE { version = remoteVersion, fileInfo = new List<SFileInfoE>() };
+            int editorBytes = 0;
+            foreach (string file in Directory.GetFiles(bundles, "*.s", SearchOption.AllDirectories))
+            {
+                SFileInfoE info = SToolFunctionE.CreateFileInfo(file.Substring(bundles.Length + 1), file);
+                editorVersion.fileInfo.Add(info);
+                editorBytes += info.fileSize;
+                Print("Editor file info", info.fileName + " in " + SToolFunctionE.GetAssetBundleFullPath(file) + ", hash " + info.hashInfo + ", " + info.fileSize + " B");
+            }
+            editorVersion.fileCount = editorVersion.fileInfo.Count;
+            Print("Editor version info", editorVersion.version + ", " + editorVersion.fileCount + " files, speed text for " + editorBytes + " in 1 s: " + SToolFunctionE.GetDownloadSpeed(editorBytes, 1f));
+            string editorFolder = Path.Combine(Application.persistentDataPath, "Editor");
+            SToolFunctionE.MakeSurePathExisted(editorFolder);
+            Print("Editor folder", editorFolder + (Directory.Exists(editorFolder) ? " exists" : " missing"));
+
             var uploaded = new ManualResetEvent(false);
             string upload = "timed out";
             UploadLogger uploader = (UploadLogger)Log.ILog;
