@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using EncryptedFileStore;
 using MessageDialog;
 using ProgressWindow;
 using SFramework;
@@ -11,7 +12,7 @@ using Application = UnityEngine.Application;
 
 namespace Tests
 {
-    /// <summary>002_Framework's dialogs (run under xvfb-run) and SFramework's editor side (its platform: AssetsTests).</summary>
+    /// <summary>002_Framework's dialogs (run under xvfb-run), its licensing example, and SFramework's editor side (its platform: AssetsTests).</summary>
     public class EditorTests
     {
         [Fact]
@@ -38,6 +39,36 @@ namespace Tests
             }
             ((Button)panel.Controls[2]).PerformClick();
             Assert.True(message.IsDisposed);
+        }
+
+        [Fact]
+        public void LicenseExampleWritesItsFilesAndShowsTheKeyUntilOk()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string shown = null;
+            EventHandler clickOk = (sender, e) =>
+            {
+                MessageForm message = System.Windows.Forms.Application.OpenForms.OfType<MessageForm>().FirstOrDefault();
+                if (message != null && shown == null)
+                {
+                    shown = message.Message;
+                    ((Button)message.Controls[0].Controls[2]).PerformClick();
+                }
+            };
+            System.Windows.Forms.Application.Idle += clickOk;
+            try
+            {
+                Assert.Equal(0, LicenseExample.Program.Main(new[] { folder }));
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= clickOk;
+            }
+
+            Assert.True(new FileInfo(Path.Combine(folder, "license.lic")).Length > 0);
+            Assert.True(new FileInfo(Path.Combine(folder, "license.bin")).Length > 0);
+            string id = CryptoHelper.ComposeDigestLabelOne(true, true, true, true);
+            Assert.Equal("Hardware ID: " + id + "\nKey: " + CryptoHelper.LicenseKey.GenerateKey() + "\nIsValidKey(hardware ID): " + CryptoHelper.LicenseKey.IsValidKey(id, true, true, true, true), shown);
         }
 
         [Fact]
