@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using LanriBex;
@@ -80,15 +81,14 @@ namespace UnityHost
             Print("Editor resource", editorAsset == null ? "none" : editorAsset.name);
             Print("Editor platform", SPlatformInfoE.BuildPlatformName);
             var editorVersion = new SVersionInfoE { version = remoteVersion, fileInfo = new List<SFileInfoE>() };
-            int editorBytes = 0;
             foreach (string file in Directory.GetFiles(bundles, "*.s", SearchOption.AllDirectories))
             {
                 SFileInfoE info = SToolFunctionE.CreateFileInfo(file.Substring(bundles.Length + 1), file);
                 editorVersion.fileInfo.Add(info);
-                editorBytes += info.fileSize;
                 Print("Editor file info", info.fileName + " in " + SToolFunctionE.GetAssetBundleFullPath(file) + ", hash " + info.hashInfo + ", " + info.fileSize + " B");
             }
             editorVersion.fileCount = editorVersion.fileInfo.Count;
+            int editorBytes = editorVersion.fileInfo.Sum(info => info.fileSize);
             Print("Editor version info", editorVersion.version + ", " + editorVersion.fileCount + " files, speed text for " + editorBytes + " in 1 s: " + SToolFunctionE.GetDownloadSpeed(editorBytes, 1f));
             string editorFolder = Path.Combine(Application.persistentDataPath, "Editor");
             SToolFunctionE.MakeSurePathExisted(editorFolder);
