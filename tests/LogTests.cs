@@ -146,16 +146,19 @@ namespace Tests
         }
 
         [Fact]
-        public void AndroidLogsUnderPersistentDataPath()
+        public void AndroidAndOtherPlayersLogUnderPersistentDataPath()
         {
-            string persistent = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            UnityEngine.Application.platform = UnityEngine.RuntimePlatform.Android;
-            UnityEngine.Application.persistentDataPath = persistent;
             try
             {
-                Server.RestartLog();
-                Log.Warning("on android");
-                Assert.Contains("on android", Server.ReadLogs(Path.Combine(persistent, "UnityLogs"), "Warning"));
+                foreach (var platform in new[] { UnityEngine.RuntimePlatform.Android, UnityEngine.RuntimePlatform.IPhonePlayer })
+                {
+                    string persistent = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                    UnityEngine.Application.platform = platform;
+                    UnityEngine.Application.persistentDataPath = persistent;
+                    Server.RestartLog();
+                    Log.Warning("on " + platform);
+                    Assert.Contains("on " + platform, Server.ReadLogs(Path.Combine(persistent, "UnityLogs"), "Warning"));
+                }
             }
             finally
             {
@@ -200,6 +203,12 @@ namespace Tests
 
             Assert.True(failed.WaitOne(10000));
             Assert.IsType<WebException>(error);
+
+            failed.Reset();
+            Options.Instance.UploadErrorUrl = "";
+            Log.Error("no server set");
+            Assert.True(failed.WaitOne(0));
+            Assert.IsType<UriFormatException>(error);
         }
 
         [Fact]

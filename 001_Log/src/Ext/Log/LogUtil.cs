@@ -35,6 +35,7 @@ namespace LanriBex
                     dataPath = "./";
                     break;
                 case UnityEngine.RuntimePlatform.Android:
+                default:
                     dataPath = UnityEngine.Application.persistentDataPath;
                     break;
             }

@@ -63,13 +63,16 @@ namespace LanriBex
 
         private void Upload(string level, string message, string stackTrace, string exceptionType, string file, string member, int line)
         {
-            var webRequest = WebRequest.Create(Options.Instance.UploadErrorUrl);
-            webRequest.Timeout = 5000;
-            webRequest.Method = "Post";
-            webRequest.ContentType = "application/json";
-
             try
             {
+                var webRequest = WebRequest.Create(Options.Instance.UploadErrorUrl);
+                webRequest.Timeout = 5000;
+                webRequest.Method = "Post";
+                webRequest.ContentType = "application/json";
+
+                string json;
+                lock (uploadInfo)
+                {
                 uploadInfo.className = file;
                 uploadInfo.department = Options.Instance.DepartmentCode;
                 uploadInfo.exceptionType = exceptionType;
@@ -81,7 +84,8 @@ namespace LanriBex
                 uploadInfo.stackTrace = stackTrace;
                 uploadInfo.timeZone = ("GMT" + DateTime.Now.ToString("z ")).Trim();
 
-                var json = JsonUtility.ToJson(uploadInfo);
+                json = JsonUtility.ToJson(uploadInfo);
+                }
 
                 webRequest.BeginGetRequestStream(handle =>
                     {
