@@ -280,10 +280,17 @@ namespace Tests
                 Assert.False(tips.activeSelf);
                 Assert.Equal(new[] { "no" }, clicks);
 
-                panelTips.ShowTips("Update", "Version 3", () => clicks.Add("yes"), () => clicks.Add("no"));
+                panelTips.ShowTips("Update", "Version 3", () =>
+                {
+                    clicks.Add("yes");
+                    panelTips.ShowTips("Restart", "Restart now?", () => clicks.Add("restart"), null);
+                }, () => clicks.Add("no"));
+                yes.onClick.Invoke();
+                Assert.True(tips.activeSelf);
+                Assert.Equal("Restart", title.text);
                 yes.onClick.Invoke();
                 Assert.False(tips.activeSelf);
-                Assert.Equal(new[] { "no", "yes" }, clicks);
+                Assert.Equal(new[] { "no", "yes", "restart" }, clicks);
             }
             finally
             {

@@ -66,8 +66,9 @@ namespace SFramework
             _rootPanel.SetActive(false);
             if (YesButtonAction != null)
             {
-                YesButtonAction();
+                var action = YesButtonAction;
                 YesButtonAction = null;
+                action();
             }
         }
 
@@ -78,8 +79,9 @@ namespace SFramework
             _rootPanel.SetActive(false);
             if (NoButtonAction != null)
             {
-                NoButtonAction();
+                var action = NoButtonAction;
                 NoButtonAction = null;
+                action();
             }
         }
 
