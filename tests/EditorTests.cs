@@ -85,11 +85,13 @@ namespace Tests
             Assert.Equal("value from CS", SResourceManagerE.TestCall("lua"));
 
             SFileInfoE info = SToolFunctionE.CreateFileInfo("prefabs/hero.s", Path.Combine(folder, "hero.s"));
-            Assert.Equal(new object[] { "prefabs/hero.s", "prefabs/hero.s".GetHashCode().ToString(), 5 }, new object[] { info.fileName, info.hashInfo, info.fileSize });
+            Assert.Equal(new object[] { "prefabs/hero.s", 5 }, new object[] { info.fileName, info.fileSize });
+            File.WriteAllText(Path.Combine(folder, "hero.s"), "Hero 2\n");
+            Assert.NotEqual(info.hashInfo, SToolFunctionE.CreateFileInfo("prefabs/hero.s", Path.Combine(folder, "hero.s")).hashInfo);
             Assert.Equal("Bundles/Windows/ui/", SToolFunctionE.GetAssetBundleFullPath("Bundles/Windows/ui/panel.s"));
-            Assert.Equal("1.5 KB/S", SToolFunctionE.GetDownloadSpeed(3, 2));
-            Assert.Equal("2 MB/S", SToolFunctionE.GetDownloadSpeed(2048, 1));
-            Assert.Equal("1.5 GB/S", SToolFunctionE.GetDownloadSpeed(3 * 1024 * 1024, 2));
+            Assert.Equal("1.5 KB/S", SToolFunctionE.GetDownloadSpeed(3 * 1024, 2));
+            Assert.Equal("2 MB/S", SToolFunctionE.GetDownloadSpeed(2 * 1024 * 1024, 1));
+            Assert.Equal("1.5 GB/S", SToolFunctionE.GetDownloadSpeed(3f * 1024 * 1024 * 1024, 2));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace EncryptedFileStore
           Array.Reverse(bytes);
           HashAlgorithm algorithm = null;
           try{algorithm = new SHA256CryptoServiceProvider();}catch{algorithm = SHA256.Create();}
-          byte[] hash = algorithm.ComputeHash(bytes);
+          byte[] hash; using(algorithm) hash = algorithm.ComputeHash(bytes);
           return hash;
         }
         public static string HashToBase64(string text)
@@ -26,7 +26,7 @@ namespace EncryptedFileStore
           byte[] bytes = Encoding.Unicode.GetBytes(text);
           HashAlgorithm algorithm = null;
           try{algorithm = new SHA256CryptoServiceProvider();}catch{algorithm = SHA256.Create();}
-          byte[] hash = algorithm.ComputeHash(bytes);
+          byte[] hash; using(algorithm) hash = algorithm.ComputeHash(bytes);
           string encoded = Convert.ToBase64String(hash);
           return encoded;
         }

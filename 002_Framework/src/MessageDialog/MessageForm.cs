@@ -276,6 +276,7 @@ namespace MessageDialog
                         brush.SetSigmaBellShape( 0.7f );
                         e.Graphics.FillRectangle( brush, bounds );
                     }
+                    brush.Dispose();
                 }
             }
         }

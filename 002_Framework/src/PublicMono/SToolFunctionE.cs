@@ -24,7 +24,7 @@ namespace SFramework
         /// </summary>
         public static string GetDownloadSpeed(float alreadyDownloadBytes, float downloadTime)
         {
-            float speed = alreadyDownloadBytes / downloadTime;
+            float speed = alreadyDownloadBytes / 1024f / downloadTime;
             string unit = "KB/S";
             if (System.Math.Floor(speed / 1024f) > 0)
             {
@@ -54,7 +54,10 @@ namespace SFramework
         {
             var result = new SFileInfoE();
             result.fileName = fileName;
-            result.hashInfo = fileName.GetHashCode().ToString();
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                result.hashInfo = System.BitConverter.ToString(md5.ComputeHash(File.ReadAllBytes(fileFullPathWithName))).Replace("-", "");
+            }
             result.fileSize = GetFileSize(fileFullPathWithName);
             return result;
         }

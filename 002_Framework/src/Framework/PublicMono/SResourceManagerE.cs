@@ -16,7 +16,9 @@ namespace SFramework
             string fileFullPath = "";
 
             fileFullPath = "Assets/StreamingAssets/" + resourcePath;
+#if UNITY_EDITOR
             result = UnityEditor.AssetDatabase.LoadAssetAtPath(fileFullPath, typeof(UnityEngine.Object));
+#endif
             return result;
         }
     }
