@@ -37,11 +37,10 @@ namespace Tests
         }
 
         [Fact]
-        public void StringTableUnderItsThreeNamesAndMd5()
+        public void StringTableUnderItsTwoNamesAndMd5()
         {
             Assert.Equal("$this.Icon", Lookup.GetString(1582));
             Assert.Equal("SELECT * FROM Win32_DiskDrive", Lookup.GRQrwiNjOr(1951886063 ^ 1951890063));
-            Assert.Equal("OK", MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(1978));
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", BitConverter.ToString(Lookup.PKNnebfM2(Encoding.ASCII.GetBytes("abc"))).Replace("-", ""));
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => Lookup.GetString(1));
         }

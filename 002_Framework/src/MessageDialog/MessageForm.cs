@@ -99,7 +99,7 @@ namespace MessageDialog
             gradientPanel.IsHorizontal = true;
             gradientPanel.SwapColors = true;
             gradientPanel.Location = new System.Drawing.Point( 0, 0 );
-            gradientPanel.Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(104022781 ^ 104023173);
+            gradientPanel.Name = StringLookup.Lookup.GetString(104022781 ^ 104023173);
             gradientPanel.UseSigmaBell = false;
             gradientPanel.Size = new System.Drawing.Size( 282, 154 );
             gradientPanel.TabIndex = 0;
@@ -107,28 +107,28 @@ namespace MessageDialog
             messageLabel.Anchor =(System.Windows.Forms.AnchorStyles.Top|System.Windows.Forms.AnchorStyles.Bottom|System.Windows.Forms.AnchorStyles.Left|System.Windows.Forms.AnchorStyles.Right);
             messageLabel.BackColor = System.Drawing.Color.Transparent;
             messageLabel.Location = new System.Drawing.Point( 8, 32 );
-            messageLabel.Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(~154093006 ^ -154092359);
+            messageLabel.Name = StringLookup.Lookup.GetString(~154093006 ^ -154092359);
             messageLabel.Size = new System.Drawing.Size( 268, 88 );
             messageLabel.TabIndex = 2;
-            messageLabel.Text = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-1303554447 >> 4 ^ -81472513);
+            messageLabel.Text = StringLookup.Lookup.GetString(-1303554447 >> 4 ^ -81472513);
 
             headingLabel.Anchor =(System.Windows.Forms.AnchorStyles.Top|System.Windows.Forms.AnchorStyles.Left|System.Windows.Forms.AnchorStyles.Right);
             headingLabel.BackColor = System.Drawing.Color.Transparent;
-            headingLabel.Font = new System.Drawing.Font( MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-1377987719 ^ -1377987513), 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ( (byte)( 0 ) ) );
+            headingLabel.Font = new System.Drawing.Font( StringLookup.Lookup.GetString(-1377987719 ^ -1377987513), 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ( (byte)( 0 ) ) );
             headingLabel.Location = new System.Drawing.Point( 0, 8 );
-            headingLabel.Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(unchecked(-(869917314)) ^ -869918188);
+            headingLabel.Name = StringLookup.Lookup.GetString(unchecked(-(869917314)) ^ -869918188);
             headingLabel.Size = new System.Drawing.Size( 280, 16 );
             headingLabel.TabIndex = 1;
-            headingLabel.Text = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-314718383 >> 2 ^ -78678354);
+            headingLabel.Text = StringLookup.Lookup.GetString(-314718383 >> 2 ^ -78678354);
             headingLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 
             closeButton.Anchor =(System.Windows.Forms.AnchorStyles.Top|System.Windows.Forms.AnchorStyles.Bottom|System.Windows.Forms.AnchorStyles.Right);
             closeButton.BackColor = System.Drawing.SystemColors.Control;
             closeButton.Location = new System.Drawing.Point( 200, 127 );
-            closeButton.Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-2125450743 ^ -1776257146 ^ 393232935);
+            closeButton.Name = StringLookup.Lookup.GetString(-2125450743 ^ -1776257146 ^ 393232935);
             closeButton.Size = new System.Drawing.Size( 75, 20 );
             closeButton.TabIndex = 0;
-            closeButton.Text = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(unchecked(130048204 - 786879668) ^ -656831582);
+            closeButton.Text = StringLookup.Lookup.GetString(unchecked(130048204 - 786879668) ^ -656831582);
             closeButton.UseVisualStyleBackColor = false;
             closeButton.Click += new System.EventHandler( closeButton_Click );
 
@@ -137,7 +137,7 @@ namespace MessageDialog
             Controls.Add( gradientPanel );
 
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-            Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(102810718 ^ 102810524);
+            Name = StringLookup.Lookup.GetString(102810718 ^ 102810524);
             ShowIcon = false;
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             TopMost = true;

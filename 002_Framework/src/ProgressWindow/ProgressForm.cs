@@ -36,7 +36,7 @@ namespace ProgressWindow
 
             Progress.Dock = System.Windows.Forms.DockStyle.Fill;
             Progress.Location = new System.Drawing.Point( 0, 0 );
-            Progress.Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-249196999 ^ -249198549);
+            Progress.Name = StringLookup.Lookup.GetString(-249196999 ^ -249198549);
             Progress.Size = new System.Drawing.Size( 123, 10 );
             Progress.TabIndex = 0;
             Progress.Value = 65;
@@ -46,10 +46,10 @@ namespace ProgressWindow
             Controls.Add( Progress );
 
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-            Icon = ( (System.Drawing.Icon)( resources.GetObject( MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-337363645 << 6 ^ -116435218) ) ) );
-            Name = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(unchecked(-898371929 - -1488829065) ^ 590458742);
+            Icon = ( (System.Drawing.Icon)( resources.GetObject( StringLookup.Lookup.GetString(-337363645 << 6 ^ -116435218) ) ) );
+            Name = StringLookup.Lookup.GetString(unchecked(-898371929 - -1488829065) ^ 590458742);
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            Text = MeLdPgv8w0XP7mIQn42.uSvuGWvJBPMCO76GiW8.ljnvbcOA3b(-370569198 >> 3 ^ -46320542);
+            Text = StringLookup.Lookup.GetString(-370569198 >> 3 ^ -46320542);
             TopMost = true;
 
             ResumeLayout( false );

@@ -117,14 +117,3 @@ namespace StringLookup
 		}
 	}
 }
-
-namespace MeLdPgv8w0XP7mIQn42
-{
-	internal static class uSvuGWvJBPMCO76GiW8
-	{
-		public static string ljnvbcOA3b(int key)
-		{
-			return StringLookup.Lookup.GetString(key);
-		}
-	}
-}
