@@ -18,9 +18,9 @@ namespace SFramework
 		static SEventManager()
 		{
 			SEventManager.m_mapSceneEventList = new Dictionary<SEventManager.EVENT, SEventManager.EventCallbackDelegate>();
-			for (SEventManager.EVENT eVENT = SEventManager.EVENT.BEGIN + 1; eVENT < SEventManager.EVENT.END; eVENT++)
+			for (SEventManager.EVENT ev = SEventManager.EVENT.BEGIN + 1; ev < SEventManager.EVENT.END; ev++)
 			{
-				SEventManager.m_mapSceneEventList[eVENT] = new SEventManager.EventCallbackDelegate(SEventManager.EmptyCallback);
+				SEventManager.m_mapSceneEventList[ev] = new SEventManager.EventCallbackDelegate(SEventManager.EmptyCallback);
 			}
 			SEventManager.m_SceneEventList = new List<SEventManager.EventCallbackDelegate>();
 			SEventManager.m_SceneEventList.Add(new SEventManager.EventCallbackDelegate(SEventManager.EmptyCallback));
@@ -32,16 +32,16 @@ namespace SFramework
 		public static void DestroyAllSceneEvent()
 		{
 			Delegate[] array = null;
-			for (SEventManager.EVENT eVENT = SEventManager.EVENT.BEGIN + 1; eVENT < SEventManager.EVENT.END; eVENT++)
+			for (SEventManager.EVENT ev = SEventManager.EVENT.BEGIN + 1; ev < SEventManager.EVENT.END; ev++)
 			{
-				SEventManager.EventCallbackDelegate eventCallbackDelegate = SEventManager.m_mapSceneEventList[eVENT];
+				SEventManager.EventCallbackDelegate eventCallbackDelegate = SEventManager.m_mapSceneEventList[ev];
 				array = eventCallbackDelegate.GetInvocationList();
 				for (int i = 0; i < array.Length; i++)
 				{
-					Delegate @delegate = array[i];
-					if (!SEventManager.m_SceneEventList.Contains(@delegate as SEventManager.EventCallbackDelegate))
+					Delegate callback = array[i];
+					if (!SEventManager.m_SceneEventList.Contains(callback as SEventManager.EventCallbackDelegate))
 					{
-						SEventManager.m_mapSceneEventList[eVENT] = (SEventManager.EventCallbackDelegate)Delegate.Remove(SEventManager.m_mapSceneEventList[eVENT], @delegate as SEventManager.EventCallbackDelegate);
+						SEventManager.m_mapSceneEventList[ev] = (SEventManager.EventCallbackDelegate)Delegate.Remove(SEventManager.m_mapSceneEventList[ev], callback as SEventManager.EventCallbackDelegate);
 					}
 				}
 			}
@@ -88,7 +88,7 @@ namespace SFramework
 				}
 				catch (Exception ex)
 				{
-					Debug.LogError(string.Format("ProcessAction Error:" + ex.StackTrace, new object[0]));
+					Debug.LogError(string.Format("ProcessAction Error:" + ex.StackTrace));
 				}
 				finally
 				{
