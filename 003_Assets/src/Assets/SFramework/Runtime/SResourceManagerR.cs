@@ -62,24 +62,24 @@ namespace SFramework
             Debug.Log("LoadMainAssetBundleManifest Success!");
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static UnityEngine.Object loadOneAssetBundle(object path)
+        private static UnityEngine.Object loadOneAssetBundle(string path)
         {
             UnityEngine.Object retObj = null;
             string assetBundlePath = "";
             string platformName = SPlatformInfoR.GetBuildPlatformName();
-            string persistentAssetBundlePath = Application.persistentDataPath + "/Bundles/" + platformName + "/" + (string)path;
-            string streamingAssetBundlePath = Application.streamingAssetsPath + "/Bundles/" + platformName + "/" + (string)path;
+            string persistentAssetBundlePath = Application.persistentDataPath + "/Bundles/" + platformName + "/" + path;
+            string streamingAssetBundlePath = Application.streamingAssetsPath + "/Bundles/" + platformName + "/" + path;
             string loaderFileName = getLoaderFileName4Path(path);
-            if (assetBundlePool.ContainsKey((string)path))
+            if (assetBundlePool.ContainsKey(path))
             {
-                AssetBundle cachedAssetBundle = assetBundlePool[(string)path];
+                AssetBundle cachedAssetBundle = assetBundlePool[path];
                 retObj = cachedAssetBundle.LoadAsset(loaderFileName);
                 Debug.Log(string.Format("LoadOneAssetBundle -> Load By Cache AsetName:{0} From:{1}", loaderFileName, path));
                 return retObj;
             }
             if (platformName == "Android" && Application.isEditor == false)
             {
-                streamingAssetBundlePath = Application.dataPath + "!assets/Bundles/" + platformName + "/" + (string)path;
+                streamingAssetBundlePath = Application.dataPath + "!assets/Bundles/" + platformName + "/" + path;
                 assetBundlePath = streamingAssetBundlePath;
             }
             if (File.Exists(streamingAssetBundlePath))
@@ -95,7 +95,7 @@ namespace SFramework
                 Debug.LogError(string.Format("LoadOneAssetBundle Failed ! File:{0} Is Not Existed!", path));
                 return null;
             }
-            string[] dependencies = mainManifest.GetAllDependencies((string)path);
+            string[] dependencies = mainManifest.GetAllDependencies(path);
             int iLen = dependencies.Length;
             for (int i = 0; i < iLen; i++)
             {
@@ -110,25 +110,24 @@ namespace SFramework
             {
                 retObj = tmpAssetBundle.LoadAsset(loaderFileName);
             }
-            assetBundlePool.Add((string)path, tmpAssetBundle);
+            assetBundlePool.Add(path, tmpAssetBundle);
             Debug.Log(string.Format("LoadOneAssetBundle -> Load By File AssetName:{0} From:{1}", loaderFileName, path));
             return retObj;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static string getLoaderFileName4Path(object path)
+        private static string getLoaderFileName4Path(string path)
         {
-            string[] tmpStrs = ((string)path).Split('/');
+            string[] tmpStrs = path.Split('/');
             string realResName = tmpStrs[tmpStrs.Length - 1];
             int extLength = ".s".Length;
             string loaderFileName = realResName.Substring(0, realResName.Length - extLength);
             return loaderFileName;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static string getFileName4Path(object path)
+        private static string getFileName4Path(string path)
         {
-            string[] tmpStrs = ((string)path).Split('/');
-            string tmpStr = null;
-            tmpStr = tmpStrs[tmpStrs.Length - 1];
+            string[] tmpStrs = path.Split('/');
+            string tmpStr = tmpStrs[tmpStrs.Length - 1];
             return tmpStr;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -260,8 +259,8 @@ namespace SFramework
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void TryDeleteAssetBundle(string assetBundleName)
         {
-            string tmpResMgr = SPlatformInfoR.GetBuildPlatformName();
-            string tmpAssetBundleFullPath = Application.persistentDataPath + "/Bundles/" + tmpResMgr + "/" + assetBundleName;
+            string platformName = SPlatformInfoR.GetBuildPlatformName();
+            string tmpAssetBundleFullPath = Application.persistentDataPath + "/Bundles/" + platformName + "/" + assetBundleName;
             string tmpManifestFullPath = tmpAssetBundleFullPath + ".manifest";
             if (File.Exists(tmpAssetBundleFullPath))
             {
@@ -277,10 +276,9 @@ namespace SFramework
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void SaveAssetBundle(string assetBundleName, byte[] assetBundleDatas)
         {
-            string tmpResMgr = SPlatformInfoR.GetBuildPlatformName();
-            string tmpAssetBundlePath = Application.persistentDataPath + "/Bundles/" + tmpResMgr + "/" + assetBundleName;
-            string tmpStrPath = tmpAssetBundlePath;
-            tmpStrPath = SToolFunctionR.GetAssetBundleFullPath(tmpAssetBundlePath);
+            string platformName = SPlatformInfoR.GetBuildPlatformName();
+            string tmpAssetBundlePath = Application.persistentDataPath + "/Bundles/" + platformName + "/" + assetBundleName;
+            string tmpStrPath = SToolFunctionR.GetAssetBundleFullPath(tmpAssetBundlePath);
             SToolFunctionR.MakeSurePathExisted(tmpStrPath);
             File.WriteAllBytes(tmpAssetBundlePath, assetBundleDatas);
             Debug.Log(string.Format("SResourceManager -> SaveAssetBundle abName:{0} abPath:{1}", assetBundleName , tmpAssetBundlePath));
