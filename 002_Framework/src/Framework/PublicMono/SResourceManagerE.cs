@@ -13,9 +13,7 @@ namespace SFramework
         {
             Object result = null;
             resourcePath = resourcePath.ToLower();
-            string fileFullPath = "";
-
-            fileFullPath = "Assets/StreamingAssets/" + resourcePath;
+            string fileFullPath = "Assets/StreamingAssets/" + resourcePath;
 #if UNITY_EDITOR
             result = UnityEditor.AssetDatabase.LoadAssetAtPath(fileFullPath, typeof(UnityEngine.Object));
 #endif
